@@ -98,9 +98,10 @@ namespace SeldaNor
             {
                 try
                 {
-                    // Kept for later registration and empty until the first token event; token
-                    // "abc" on "Android" gives "addDeviceToken&apptoken=abc&device=Android".
+                    // Registers the device with the site as each token arrives; token "abc" on
+                    // "Android" gives "addDeviceToken&apptoken=abc&device=Android".
                     DiviceFCMData = "addDeviceToken&apptoken=" + p.Token + "&device=" + device;
+                    service.GetReponseFromServer(DiviceFCMData);
 
                 }
                 catch (Exception)

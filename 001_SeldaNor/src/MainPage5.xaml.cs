@@ -1,8 +1,4 @@
 using System;
-using SeldaNor.Core;
-using SeldaNor.DataServices;
-using SeldaNor.Utility;
-using SeldaNor.CalphLanguage;
 using FormsVideoLibrary;
 using Xamarin.Forms;
 using SeldaNor.UserControls;

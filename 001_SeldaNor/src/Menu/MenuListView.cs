@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace SeldaNor.Menu
 {
     /// <summary>
-    /// Side menu list filled from MenuListData and drawn with CellMenuImage rows.
+    /// Side menu list filled from MenuListData and drawn with CellMenu rows.
     /// </summary>
     public class MenuListView : ListView
     {
@@ -27,8 +27,8 @@ namespace SeldaNor.Menu
 
             SeparatorVisibility = SeparatorVisibility.Default;
 
-            // The template actually used; it binds IconImage, which MenuItem does not expose.
-            var layout = new DataTemplate(typeof(CellMenuImage));
+            // The template actually used; it binds IconFont and Title, which MenuItem exposes.
+            var layout = new DataTemplate(typeof(CellMenu));
 
             ItemTemplate = layout;
         }

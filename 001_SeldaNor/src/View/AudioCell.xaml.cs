@@ -4,8 +4,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using SeldaNor.Model;
-using SeldaNor.ViewModel;
 
 namespace SeldaNor.View
 {

@@ -1,4 +1,3 @@
-using SeldaNor.ModelHelper;
 using SeldaNor.UserControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using SeldaNor.UserControls;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 
-using SeldaNor.ModelHelper;
 using System.IO;
 using Plugin.Share;
 using Plugin.Share.Abstractions;

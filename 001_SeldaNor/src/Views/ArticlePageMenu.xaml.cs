@@ -21,7 +21,7 @@ namespace SeldaNor.Views
       
 
         SeldaNor.ViewModels.ArticleMenuViewModel viewModel;
-        private SeldaNor.Models.Articles2 content;
+        private SeldaNor.Models.Articles content;
         private string[] result;
         /// <summary>
         /// This is true while the inline player is fullscreen. ChangeViewOrietion toggles it, and
@@ -42,7 +42,7 @@ namespace SeldaNor.Views
         {
             InitializeComponent();
             title_text.Text = App.MenuArticleName ?? "";
-            content = new Articles2();
+            content = new Articles();
             switch (App.MenuArticleName)
             {
                 // Each menu name maps to a query string for ArticleMenuViewModel. Unknown names

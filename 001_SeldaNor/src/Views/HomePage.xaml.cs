@@ -114,9 +114,9 @@ namespace SeldaNor.Views
 		}
 		protected async void GetStoreUID()
 		{
-			// An empty solradorStore means the UID was not fetched yet, so the store URL is
+			// An empty youngevityStore means the UID was not fetched yet, so the store URL is
 			// extended only once.
-			if (App.solradorStore == "")
+			if (App.youngevityStore == "")
 			{
 
 				try
@@ -130,7 +130,7 @@ namespace SeldaNor.Views
 					   (content).result;
 
 					App.storeUrl = App.storeUrl + storeUID.other_id_25;
- 					App.solradorStore = "?uid=" + storeUID.other_id_25;
+ 					App.youngevityStore = "?uid=" + storeUID.other_id_25;
 
 				}
 				catch (Exception)

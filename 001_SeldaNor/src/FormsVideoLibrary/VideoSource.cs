@@ -1,0 +1,9 @@
+namespace FormsVideoLibrary
+{
+    /// <summary>
+    /// What a VideoPlayer plays.
+    /// </summary>
+    public abstract class VideoSource
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace SeldaNor.UserControls
+{
+    /// <summary>
+    /// Picture placed inline in an article's text.
+    /// </summary>
+    public class MyImage : Image
+    {
+    }
+}
