@@ -1,9 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Webkit;
 using Android.OS;
-using Android.Appwidget;
 using Android.Runtime;
 using Android.Views;
 using Xamarin.Forms;
