@@ -52,7 +52,7 @@ namespace Android.App
         /// </summary>
         public View ContentView { get; private set; }
 
-        public bool IsFinishing { get; private set; }
+        bool finishing;
 
         public ScreenOrientation RequestedOrientation
         {
@@ -70,9 +70,9 @@ namespace Android.App
 
         public void Finish()
         {
-            if (IsFinishing)
+            if (finishing)
                 return;
-            IsFinishing = true;
+            finishing = true;
             ActivityThread.Remove(this);
         }
 

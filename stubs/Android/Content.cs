@@ -86,7 +86,6 @@ namespace Android.Content.PM
 
     public class PackageInfo
     {
-        public string PackageName { get; set; }
         public string VersionName { get; set; }
     }
 
@@ -103,7 +102,7 @@ namespace Android.Content.PM
         {
             if (packageName != InstalledPackage.Name)
                 throw new NameNotFoundException(packageName);
-            return new PackageInfo { PackageName = packageName, VersionName = InstalledPackage.VersionName };
+            return new PackageInfo { VersionName = InstalledPackage.VersionName };
         }
     }
 }

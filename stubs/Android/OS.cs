@@ -44,8 +44,6 @@ namespace Android.OS
 
         public MessageQueue Queue { get; } = new MessageQueue();
 
-        public Thread Thread { get; private set; }
-
         public static Looper MyLooper() => current;
 
         /// <summary>
@@ -56,7 +54,7 @@ namespace Android.OS
         internal static void StartMainLooper(Action<Exception> onUncaught)
         {
             var looper = new Looper();
-            looper.Thread = new Thread(() =>
+            var thread = new Thread(() =>
             {
                 current = looper;
                 SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(looper));
@@ -78,7 +76,7 @@ namespace Android.OS
                 }
             }) { IsBackground = true, Name = "main" };
             MainLooper = looper;
-            looper.Thread.Start();
+            thread.Start();
         }
     }
 
