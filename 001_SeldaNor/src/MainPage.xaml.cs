@@ -45,7 +45,7 @@ namespace SeldaNor
 
 			Post_List.ItemTapped += (sender, args) =>
 			{
-				// Clearing the selection below raises ItemTapped again with nothing selected.
+				// Without a selected item there is no article to open.
 				if (Post_List.SelectedItem == null)
 					return;
 				Navigation.PushAsync(new ArticleDetailPage(Post_List.SelectedItem as Articles));

@@ -1,6 +1,6 @@
-// Stand-in for Mono.Android's Android.App: activities and the application context, and
-// ActivityThread, the phone's side, which runs the main thread, starts and finishes activities
-// and tells the phone what happens on its screen.
+// Stand-in for Mono.Android's Android.App: the application, activities and the application
+// context, and ActivityThread, the phone's side, which runs the main thread, creates the
+// application, starts and finishes activities and tells the phone what happens on its screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,11 @@ namespace Android.App
         public ConfigChanges ConfigurationChanges { get; set; }
     }
 
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+    }
+
     public enum Result
     {
         Canceled = 0,
@@ -31,7 +36,22 @@ namespace Android.App
 
     public class Application : Context
     {
-        public static Context Context { get; } = new Application();
+        public Application()
+        {
+        }
+
+        public Application(IntPtr javaReference, JniHandleOwnership transfer)
+        {
+        }
+
+        /// <summary>
+        /// The running application, once ActivityThread has created it.
+        /// </summary>
+        public static Context Context { get; internal set; }
+
+        public virtual void OnCreate()
+        {
+        }
     }
 
     public class Activity : Context
@@ -128,6 +148,19 @@ namespace Android.App
                         });
                 return Looper.MainLooper;
             }
+        }
+
+        /// <summary>
+        /// What Android does on the main thread when the app's process starts, before any
+        /// activity: it creates the application class the app names (Android's own when it names
+        /// none) and runs its OnCreate.
+        /// </summary>
+        public static void BindApplication(Type application)
+        {
+            var app = application == null ? new Application()
+                : (Application)Activator.CreateInstance(application, IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            Application.Context = app;
+            app.OnCreate();
         }
 
         /// <summary>

@@ -22,6 +22,15 @@ namespace Plugin.FirebasePushNotification
     public static class FirebasePushNotificationManager
     {
         /// <summary>
+        /// The app's Application.OnCreate starts the service here; only then does a subscribe
+        /// bring the device its token.
+        /// </summary>
+        public static void Initialize(Context context, bool resetToken)
+        {
+            CrossFirebasePushNotification.Initialized = true;
+        }
+
+        /// <summary>
         /// A tapped notification reaches the app as extras on the intent. The stand-in delivers no
         /// notifications, so no intent carries any.
         /// </summary>

@@ -57,8 +57,9 @@ namespace SeldaNor.Phone
 
         /// <summary>
         /// Starts the site stand-in unless SELDANOR_SERVER names one, points the app and the
-        /// proxy at it, and starts the app's launcher activity. What happens outside the screen
-        /// (started activities, opened links, alerts, window changes) goes to print.
+        /// proxy at it, creates the app's application class and starts its launcher activity.
+        /// What happens outside the screen (started activities, opened links, alerts, window
+        /// changes) goes to print.
         /// </summary>
         public static Phone Start(Action<string> print)
         {
@@ -88,8 +89,9 @@ namespace SeldaNor.Phone
                 alert.SetResult(false);
             });
 
-            var launcher = Assembly.Load(AppAssembly).GetTypes()
-                .Single(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            var types = Assembly.Load(AppAssembly).GetTypes();
+            phone.OnMain(() => ActivityThread.BindApplication(types.SingleOrDefault(type => type.GetCustomAttribute<ApplicationAttribute>() != null)));
+            var launcher = types.Single(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             ActivityThread.Start(new Intent(Android.App.Application.Context, launcher));
             return phone;
         }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Android.App;
 using Com.Google.Android.Youtube.Player;
 using FormsVideoLibrary;
@@ -233,8 +234,8 @@ namespace SeldaNor.Phone
                 case FileImageSource file when !string.IsNullOrEmpty(file.File):
                     lines.Add("image " + file.File + (Drawable(file.File) ? "" : " (missing)"));
                     break;
-                case StreamImageSource _:
-                    lines.Add("image (from a stream)");
+                case StreamImageSource stream:
+                    lines.Add("image (from a stream)" + (Opens(stream) ? "" : " (missing)"));
                     break;
             }
         }
@@ -259,6 +260,16 @@ namespace SeldaNor.Phone
         static bool Drawable(string file) =>
             Directory.EnumerateDirectories(Path.Combine(AppContext.BaseDirectory, "Resources"), "drawable*")
                 .Any(folder => Directory.EnumerateFiles(folder, Path.GetFileNameWithoutExtension(file) + ".*").Any());
+
+        /// <summary>
+        /// A stream image, such as one embedded in the app, shows if its stream opens. The source
+        /// awaits on the calling thread's context, so it opens on another thread.
+        /// </summary>
+        static bool Opens(IStreamImageSource source)
+        {
+            using (var stream = Task.Run(() => source.GetStreamAsync()).Result)
+                return stream != null;
+        }
 
         /// <summary>
         /// Font Awesome draws its icons from private-use code points, shown here by number.

@@ -1,6 +1,7 @@
 // Stand-in for the NuGet package Plugin.FirebasePushNotification (no registry here serves it):
 // only the members SeldaNor's shared code calls. As the service does on an app's first start, it
-// issues a device token once the app first subscribes, on the UI thread after the current work.
+// issues a device token once the app has initialised it (FirebasePushNotificationManager, in the
+// Android stand-in) and first subscribes, on the UI thread after the current work.
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -35,6 +36,8 @@ namespace Plugin.FirebasePushNotification
     {
         public static IFirebasePushNotification Current { get; } = new FirebasePushNotificationImplementation();
 
+        internal static bool Initialized { get; set; }
+
         class FirebasePushNotificationImplementation : IFirebasePushNotification
         {
             string token;
@@ -45,7 +48,7 @@ namespace Plugin.FirebasePushNotification
 
             public void Subscribe(string[] topics)
             {
-                if (token != null)
+                if (token != null || !Initialized)
                     return;
                 token = Guid.NewGuid().ToString("N");
                 Device.BeginInvokeOnMainThread(() =>

@@ -39,14 +39,14 @@ namespace SeldaNor.Server
         /// <summary>
         /// Starts serving on url; port 0 takes a free one, which Url then names.
         /// </summary>
-        public static SiteServer Start(string url = "http://127.0.0.1:0", string dataFile = null)
+        public static SiteServer Start(string url = "http://127.0.0.1:0")
         {
-            return new SiteServer(url, dataFile ?? Path.Combine(AppContext.BaseDirectory, "site.json"));
+            return new SiteServer(url);
         }
 
-        SiteServer(string url, string dataFile)
+        SiteServer(string url)
         {
-            var data = JsonNode.Parse(File.ReadAllText(dataFile));
+            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "site.json")));
             articles = data["articles"].AsArray();
             videos = data["videos"].AsObject();
             storeUid = (string)data["storeUid"];
