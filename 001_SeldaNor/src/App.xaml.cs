@@ -56,8 +56,9 @@ namespace SeldaNor
                 service = new ArticleService();
                 HttpResponseMessage ses = await service.GetReponseFromServer("getStoreUID");
                 var storeUid = JsonConvert.DeserializeObject<StoreUIDObject>(await ses.Content.ReadAsStringAsync()).result;
-                // storeUrl already ends in "?uid=", so the id goes straight after it.
-                storeUrl = storeUrl + storeUid.other_id_25;
+                // The id replaces whatever follows "?uid=", so a second start in the same process
+                // does not append it again.
+                storeUrl = storeUrl.Remove(storeUrl.IndexOf("?uid=") + 5) + storeUid.other_id_25;
                 youngevityStore = "?uid=" + storeUid.other_id_25;
             }
             catch (Exception)

@@ -32,8 +32,8 @@ namespace SeldaNor
         /// </summary>
         void SlideTime()
         {
-            // Taps alternate. One tap stores the slider value, and the next tap shows the new
-            // value if the slider moved.
+            // Taps alternate. One tap stores and shows the slider value, and the next tap shows
+            // the new value if the slider moved.
             if (UpdateSeeker)
             {
                 var newValue = SliderProgress.Value;
@@ -46,8 +46,8 @@ namespace SeldaNor
             else
             {
                 UpdateSeeker = true;
-                TimeLengthLabel.Text = $"{trackTime}";
                 trackTime = SliderProgress.Value;
+                TimeLengthLabel.Text = $"{trackTime}";
 
             }
 
@@ -88,6 +88,9 @@ public string GetYouTubeUrl(string videoId)
             .ThenBy(s => {
                 // on phones prefer medium, then high, then small quality; elsewhere high first
                 string quality = s["quality"];
+                // an unlisted quality comes after the listed ones
+                if (Array.IndexOf(new[] { "medium", "high", "small", }, quality) < 0)
+                    return int.MaxValue;
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
                     return Array.IndexOf(new[] { "medium", "high", "small", }, quality);
@@ -179,8 +182,10 @@ public string GetYouTubeUrl(string videoId)
 
                 string val = WebUtility.UrlDecode(df.Substring(startValue, endValue - startValue));
 
-                // Add throws on a repeated name, so each name may appear only once in the query.
-                result.Add(name, val);
+                // Add throws on a repeated name, so each name may appear only once in the query. A
+                // segment without a name is skipped, as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, val);
 
                 if (scan == -1)
                     break;

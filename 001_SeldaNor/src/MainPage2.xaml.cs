@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web;
 using SeldaNor.UserControls;
 using FormsVideoLibrary;
@@ -24,8 +25,12 @@ namespace SeldaNor
             InitializeComponent();
             playerStatusBox.IsVisible = false;
             var source = new UriVideoSource();
-            source.Uri = GetYouTubeUrl("G8196fwbsZY");
-            videoPlayer.Source = source;
+            // The stream URL is looked up off the UI thread; the player gets it once it returns.
+            Task.Run(() => GetYouTubeUrl("G8196fwbsZY")).ContinueWith(lookup => Device.BeginInvokeOnMainThread(() =>
+            {
+                source.Uri = lookup.Result;
+                videoPlayer.Source = source;
+            }));
             playpauseLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { PlayPauseFile(); }) });
             stopLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { StopFile(); }) });
             youtubeLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { ShareYoutube(); }) });
@@ -105,64 +110,72 @@ namespace SeldaNor
         {
             string infoRequestUrl = "http://www.youtube.com/get_video_info?video_id=" + videoId;
 
-            using (HttpClient httpClient = new HttpClient())
+            try
             {
-                string infoText = httpClient.GetStringAsync(infoRequestUrl).Result;
+                using (HttpClient httpClient = new HttpClient())
+                {
+                    string infoText = httpClient.GetStringAsync(infoRequestUrl).Result;
 
-                IEnumerable<Dictionary<string, string>> videos;
+                    IEnumerable<Dictionary<string, string>> videos;
 
-                infoText = WebUtility.HtmlDecode((HttpUtility.ParseQueryString(infoText)["url_encoded_fmt_stream_map"]));
-                // Each comma-separated entry describes one available stream and is parsed into its
-                // own key/value map.
-                var streamUris = infoText.Split(',');
-                videos = streamUris
-                    .Select(ParseQueryString)
-                    .OrderBy(s => {
-                        switch (s["type"])
-                        {
-                            case string val when val.Contains("video/mp4"): return 10;
-                            case string val when val.Contains("video/3gpp"): return 20;
-                            case string val when val.Contains("video/x-flv"): return 30;
-                            case string val when val.Contains("video/webm"): return 40;
-                            default: return int.MaxValue;
-                        }
-                    })
-                    .ThenBy(s => {
-                        switch (Device.Idiom)
-                        {
-                            case TargetIdiom.Phone:
-                                switch (s["quality"])
-                                {
-                                    case "medium":
-                                        return 0;
-                                    case "high":
-                                        return 1;
-                                    case "small":
-                                        return 2;
+                    infoText = WebUtility.HtmlDecode((HttpUtility.ParseQueryString(infoText)["url_encoded_fmt_stream_map"]));
+                    // Each comma-separated entry describes one available stream and is parsed into its
+                    // own key/value map.
+                    var streamUris = infoText.Split(',');
+                    videos = streamUris
+                        .Select(ParseQueryString)
+                        .OrderBy(s => {
+                            switch (s["type"])
+                            {
+                                case string val when val.Contains("video/mp4"): return 10;
+                                case string val when val.Contains("video/3gpp"): return 20;
+                                case string val when val.Contains("video/x-flv"): return 30;
+                                case string val when val.Contains("video/webm"): return 40;
+                                default: return int.MaxValue;
+                            }
+                        })
+                        .ThenBy(s => {
+                            switch (Device.Idiom)
+                            {
+                                case TargetIdiom.Phone:
+                                    switch (s["quality"])
+                                    {
+                                        case "medium":
+                                            return 0;
+                                        case "high":
+                                            return 1;
+                                        case "small":
+                                            return 2;
 
-                                    default:
-                                        return -1;
-                                }
+                                        default:
+                                            return int.MaxValue;
+                                    }
 
-                            default:
-                                switch (s["quality"])
-                                {
-                                    case "high":
-                                        return 0;
-                                    case "medium":
-                                        return 1;
-                                    case "small":
-                                        return 2;
+                                default:
+                                    switch (s["quality"])
+                                    {
+                                        case "high":
+                                            return 0;
+                                        case "medium":
+                                            return 1;
+                                        case "small":
+                                            return 2;
 
-                                    default:
-                                        return -1;
-                                }
+                                        default:
+                                            return int.MaxValue;
+                                    }
 
-                        }
-                    });
-                // The "url" of the top-ranked entry is the direct stream address given to the
-                // player.
-                return videos.FirstOrDefault()["url"];
+                            }
+                        });
+                    // The "url" of the top-ranked entry is the direct stream address given to the
+                    // player. Any failure, such as a network error or a reply without the stream
+                    // map, gives null.
+                    return videos.FirstOrDefault()["url"];
+                }
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
@@ -248,8 +261,10 @@ namespace SeldaNor
                 // "url" and value "a=b". Both parts are URL-decoded, turning "%2F" into "/".
                 var value = WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
-                // A repeated name throws, because Dictionary.Add rejects duplicate keys.
-                result.Add(name, value);
+                // A repeated name throws, because Dictionary.Add rejects duplicate keys. A pair
+                // without a name is skipped, as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namePos == -1)
                     break;
             }
@@ -259,11 +274,14 @@ namespace SeldaNor
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // Leaving the page sends preventLandScape and clears the flag, so the next toggle
-            // enters full-screen again.
+            // Leaving the page sends preventLandScape and clears the flag and the full-screen
+            // layout, so a return shows the inline player and the next toggle enters full-screen
+            // again.
             MessagingCenter.Send(this, "preventLandScape");
             ViewOrietionStatus = false;
             expandLabel.Text = MenuIcon.FAEXPAND;
+            NavigationPage.SetHasNavigationBar(this, true);
+            vedioBlock.HeightRequest = 250;
         }
     }
 }

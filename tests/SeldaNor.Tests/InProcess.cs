@@ -37,7 +37,7 @@ namespace SeldaNor.Tests
             return Phone.Show();
         }
 
-        public static string Tap(string text) => Phone.Command("tap", PhoneProcess.Number(Phone.Show(), text).ToString());
+        public static string Tap(string text, int nth = 0) => Phone.Command("tap", PhoneProcess.Number(Phone.Show(), text, nth).ToString());
 
         /// <summary>
         /// Back to the app's first page.

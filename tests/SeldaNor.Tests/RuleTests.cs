@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using Android.App;
+using Android.Content;
 using FormsVideoLibrary;
 using LabelHtml.Forms.Plugin.Abstractions;
+using SeldaNor.Droid;
 using SeldaNor.Helpers;
 using SeldaNor.Menu;
 using SeldaNor.Models;
@@ -35,7 +38,9 @@ namespace SeldaNor.Tests
                     + "<iframe src=\"https://www.youtube.com/embed/BBB?rel=0\" frameborder=\"0\"></iframe><p>After video B.</p>"
                     + "<iframe src=\"https://www.facebook.com/plugins/video.php?href=https%3A%2F%2Fwww.facebook.com%2Fx%2Fvideos%2F111%2F&show_text=0&width=560\" frameborder=\"0\"></iframe><p>After film one.</p>"
                     + "<iframe src=\"https://www.facebook.com/plugins/video.php?href=https%3A%2F%2Fwww.facebook.com%2Fx%2Fvideos%2F222%2F&show_text=0&width=560\" frameborder=\"0\"></iframe><p>After film two.</p>"
-                    + "<iframe src=\"https://www.facebook.com/plugins/page.php?href=x&width=340\" frameborder=\"0\" alt=\"page\"></iframe><p>After the page.</p>",
+                    + "<iframe src=\"https://www.facebook.com/plugins/page.php?href=x&width=340\" frameborder=\"0\" alt=\"page\"></iframe><p>After the page.</p>"
+                    + "<img src=\"images/two.jpg\" /><p>Caption two.</p>"
+                    + "<iframe src=\"https://www.youtube.com/embed/CCC\" frameborder=\"0\"></iframe><p>After video C.</p>",
                 images = new ArticleImages { image_intro = "images/intro.jpg", image_fulltext = "" },
             };
             ArticleDetailPage page = null;
@@ -48,7 +53,9 @@ namespace SeldaNor.Tests
                     + "image http://publisher.example/images/one.jpg\nCaption one.\n"
                     + "image http://publisher.example/images/line.png\n----\nAfter the line.\n"
                     + "After video A.\n[5] image https://img.youtube.com/vi/BBB/0.jpg | image icons8_circled_play_48.png\nAfter video B.\n"
-                    + "After film one.\n[6] (tap area)\nAfter film two.\nAfter the page.\n", screen);
+                    + "After film one.\n[6] image https://graph.facebook.com/222/picture\nimage icons8_circled_play_48.png\nAfter film two.\nAfter the page.\n"
+                    + "image http://publisher.example/images/two.jpg\nCaption two.\n"
+                    + "[7] image https://img.youtube.com/vi/CCC/0.jpg | image icons8_circled_play_48.png\nAfter video C.\n", screen);
                 Assert.DoesNotContain("publisher.example/images/\n", screen);
 
                 var html = InProcess.Phone.OnMain(() => InProcess.Descendants(page).OfType<HtmlLabel>().Select(label => label.Text).ToList());
@@ -68,20 +75,30 @@ namespace SeldaNor.Tests
             var article = new Articles
             {
                 title = "Frames",
-                introtext = "<p>Intro.</p>",
+                introtext = "<p>Intro.</p><iframe src=\"https://www.youtube.com/embed/Xn3vB8cQy1M\" frameborder=\"0\"></iframe><p>After the intro clip.</p>"
+                    + "<iframe src=\"https://www.youtube.com/embed/kT4qWmJ8s2A?rel=0\" frameborder=\"0\"></iframe>",
                 fulltext = "<p>Body.</p><iframe src=\"https://player.vimeo.com/video/1\" frameborder=\"0\"></iframe><p>After vimeo.</p>"
                     + "<iframe src=\"//player.example/2\" frameborder=\"0\"></iframe><p>After a frame with no address.</p>"
                     + "<img src=\"images/two.PNG\" alt=\"Two\" /><p>Caption two.</p>"
                     + "<img src=\"images/three.gif\" alt=\"Three\" /><p>Caption three.</p>"
-                    + "<img src=\"images/line.png\" alt=\"\" style=\"margin-top:2px\" /><p>After the line.</p>",
+                    + "<img src=\"images/line.png\" alt=\"\" style=\"margin-top:2px\" /><p>After the line.</p>"
+                    + "<iframe src=\"https://www.youtube.com/embed/unknown\" frameborder=\"0\"></iframe><p>After the lost video.</p>"
+                    + "<img src=\"images/four.jpg\" /><p>Caption four.</p>",
             };
             var screen = InProcess.Open(() => new ArticleDetailPageJail(article));
             try
             {
-                Assert.EndsWith("== Frames ==\nIntro.\nBody.\n[1] <f144> | Play Now\nAfter vimeo.\nAfter a frame with no address.\n"
+                Assert.EndsWith("== Frames ==\nIntro.\n[1] <f144> | Play Now\nAfter the intro clip.\n[2] <f144> | Play Now\n"
+                    + "Body.\n[3] <f144> | Play Now\nAfter vimeo.\nAfter a frame with no address.\n"
                     + "image http://seldanor.com/images/two.PNG\nCaption two.\nCaption three.\n"
-                    + "image http://seldanor.com/images/line.png\n----\nAfter the line.\n", screen);
-                Assert.DoesNotContain("player", InProcess.Tap("Play Now"));
+                    + "image http://seldanor.com/images/line.png\n----\nAfter the line.\n"
+                    + "[4] <f144> | Play Now\nAfter the lost video.\nimage http://seldanor.com/images/four.jpg\nCaption four.\n", screen);
+                Assert.DoesNotContain("player", InProcess.Tap("Play Now", 2));
+
+                InProcess.Printed.Clear();
+                Assert.Contains("player (no source) NotReady\n", InProcess.Tap("Play Now", 3));
+                Assert.Empty(InProcess.Printed);
+                Assert.Contains("player https://media.example/video/Xn3vB8cQy1M/medium.3gp?id=Xn3vB8cQy1M&itag=17 Playing\n", InProcess.Tap("Play Now"));
             }
             finally
             {
@@ -102,8 +119,8 @@ namespace SeldaNor.Tests
             {
                 Assert.Equal("https://media.example/video/kT4qWmJ8s2A/medium.mp4?id=kT4qWmJ8s2A&itag=18", lookup("kT4qWmJ8s2A"));
                 Assert.Equal("https://media.example/video/Xn3vB8cQy1M/medium.3gp?id=Xn3vB8cQy1M&itag=17", lookup("Xn3vB8cQy1M"));
+                Assert.Null(lookup("unknown"));
             }
-            Assert.Null(lookups[0]("unknown"));
             InProcess.Phone.Show();
         }
 
@@ -153,6 +170,12 @@ namespace SeldaNor.Tests
                 Assert.Contains(name.Value, InProcess.Open(() => new ArticlePageMenu()));
                 InProcess.Home();
             }
+
+            InProcess.Phone.OnMain(() => App.MenuArticleName = "Event");
+            Assert.Contains("Seminars are announced here first.\n[1] image https://img.youtube.com/vi/Xn3vB8cQy1M/0.jpg | image icons8_circled_play_48.png\n"
+                + "[2] image https://img.youtube.com/vi/kT4qWmJ8s2A/0.jpg | image icons8_circled_play_48.png\nEach seminar is filmed.\n"
+                + "image http://content.example/images/articles/seminar-hall.jpg\nThe hall seats two hundred.\n", InProcess.Open(() => new ArticlePageMenu()));
+            InProcess.Home();
         }
 
         [Fact]
@@ -218,6 +241,15 @@ namespace SeldaNor.Tests
             {
                 InProcess.Home();
             }
+        }
+
+        [Fact]
+        public void Relaunch_PutsTheStoreUidInTheStoreLinkOnce()
+        {
+            InProcess.Phone.Show();
+            InProcess.Phone.OnMain(() => ActivityThread.Start(new Intent(Android.App.Application.Context, typeof(SplashActivity))));
+            InProcess.Phone.Show();
+            Assert.Equal("https://seldanor.example/youngevity-store/?uid=58213", App.storeUrl);
         }
 
         [Fact]

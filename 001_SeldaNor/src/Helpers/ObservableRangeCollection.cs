@@ -65,7 +65,9 @@ namespace SeldaNor.Helpers
         // Removes the first equal match for each given item; items not present are skipped.
         foreach (var i in collection) {Items.Remove(i);}
 
-        // Count and indexer change notices are not raised here, only the Reset.
+        // Count and indexer change notices go out with the Reset, as in AddRange.
+        OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+        OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
         OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
     }

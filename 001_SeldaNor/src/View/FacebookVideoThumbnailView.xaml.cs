@@ -12,8 +12,9 @@ namespace SeldaNor.View
         public FacebookVideoThumbnailView(string facebookVedioID,string vedioURL,string introImage = "")
         {
             InitializeComponent();
-            // Only a null intro picture uses the Graph preview and keeps the play icon visible.
-            if (introImage == null)
+            // Without an intro picture (null or the default empty string) the Graph preview is
+            // used and the play icon stays visible.
+            if (string.IsNullOrEmpty(introImage))
             {
                 fb_preview_image.Source = @"https://graph.facebook.com/" + facebookVedioID + "/picture";
             }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web;
 using SeldaNor.Models;
 using Xamarin.Forms;
@@ -27,11 +28,17 @@ namespace SeldaNor.View
             // The id is kept for the browser link in ShareYoutube.
             utubeVDOid = youTubeItem.VideoId;
 
-            UriVideoSource vvvvvv = new UriVideoSource()
-            { Uri = GetYouTubeUrl(utubeVDOid)
-            };
+            // The stream URL is looked up off the UI thread; the player gets it, paused, once it
+            // returns.
+            Task.Run(() => GetYouTubeUrl(utubeVDOid)).ContinueWith(lookup => Device.BeginInvokeOnMainThread(() =>
+            {
+                UriVideoSource vvvvvv = new UriVideoSource()
+                { Uri = lookup.Result
+                };
 
-            videoPlayer3.Source = vvvvvv;
+                videoPlayer3.Source = vvvvvv;
+                videoPlayer3.Pause();
+            }));
 
             playpauseLabel3.GestureRecognizers.Add(new TapGestureRecognizer()
             {
@@ -74,8 +81,6 @@ namespace SeldaNor.View
                     ControlBoxView();
                 })
             });
-
-            videoPlayer3.Pause();
         }
 
 
@@ -156,40 +161,52 @@ namespace SeldaNor.View
         {
             string url = "http://www.youtube.com/get_video_info?video_id=" + videoId;
 
-            using (HttpClient client = new HttpClient())
+            try
             {
-                // Fetches the info for the id, reads "url_encoded_fmt_stream_map", splits it on
-                // commas and parses each piece as its own query string, so every element is one
-                // stream's fields such as "type", "quality" and "url".
-                var particularValue = WebUtility.HtmlDecode(HttpUtility.ParseQueryString((client.GetStringAsync(url).Result))["url_encoded_fmt_stream_map"])
-                    .Split(',')
-                    .Select(ParseQueryString)
-                    .OrderBy(s =>
-                    {
-                        switch (s["type"])
+                using (HttpClient client = new HttpClient())
+                {
+                    // Fetches the info for the id, reads "url_encoded_fmt_stream_map", splits it on
+                    // commas and parses each piece as its own query string, so every element is one
+                    // stream's fields such as "type", "quality" and "url". Any failure, a network
+                    // error, a reply without the stream map or a stream without those fields,
+                    // gives null.
+                    var particularValue = WebUtility.HtmlDecode(HttpUtility.ParseQueryString((client.GetStringAsync(url).Result))["url_encoded_fmt_stream_map"])
+                        .Split(',')
+                        .Select(ParseQueryString)
+                        .OrderBy(s =>
                         {
-                            case string type when type.Contains("video/mp4"): return 10;
-                            case string type when type.Contains("video/3gpp"): return 20;
-                            case string type when type.Contains("video/x-flv"): return 30;
-                            case string type when type.Contains("video/webm"): return 40;
-                        }
+                            switch (s["type"])
+                            {
+                                case string type when type.Contains("video/mp4"): return 10;
+                                case string type when type.Contains("video/3gpp"): return 20;
+                                case string type when type.Contains("video/x-flv"): return 30;
+                                case string type when type.Contains("video/webm"): return 40;
+                            }
 
-                        // Streams of a type not listed above sort after all known types.
-                        return int.MaxValue;
-                    })
-                    .ThenBy(s =>
-                    {
+                            // Streams of a type not listed above sort after all known types.
+                            return int.MaxValue;
+                        })
+                        .ThenBy(s =>
+                        {
 
-                        String[] preferredQuality;
-                        // Tablets try "medium" before "high"; other idioms try "high" first.
-                        preferredQuality = Device.Idiom == TargetIdiom.Tablet ?
-                            new String[] { "medium", "high", "small" } : new String[] { "high", "medium", "small" };
+                            String[] preferredQuality;
+                            // Tablets try "medium" before "high"; other idioms try "high" first.
+                            preferredQuality = Device.Idiom == TargetIdiom.Tablet ?
+                                new String[] { "medium", "high", "small" } : new String[] { "high", "medium", "small" };
 
-                        return Array.IndexOf(preferredQuality, s["quality"]);
-                    }).FirstOrDefault();
+                            // A quality not in the list sorts after the listed ones.
+                            if (Array.IndexOf(preferredQuality, s["quality"]) < 0)
+                                return int.MaxValue;
+                            return Array.IndexOf(preferredQuality, s["quality"]);
+                        }).FirstOrDefault();
 
 
-                return particularValue["url"];
+                    return particularValue["url"];
+                }
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
@@ -275,8 +292,10 @@ namespace SeldaNor.View
                 }
                 string value = WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
-                // A repeated name throws ArgumentException from Add.
-                result.Add(name, value);
+                // A repeated name throws ArgumentException from Add. A pair without a name is
+                // skipped, as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namePos == -1)
                     break;
             }

@@ -46,11 +46,11 @@ namespace SeldaNor.ViewModels
                 var _news = JsonConvert.DeserializeObject<ArticleObject>(content).result.ToArray();
 
                 NewArticles.ReplaceRange(_news);
-                // NoResult is true when articles were found and false when none were.
+                // NoResult is true when no articles were found and false when some were.
                 if (NewArticles.Count == 0)
-                    NoResult = false;
-                else
                     NoResult = true;
+                else
+                    NoResult = false;
             }
             catch (Exception ex)
             {

@@ -115,7 +115,7 @@ namespace SeldaNor.Views
                                 var str3 = new[] { "{" };
                                 // Splitting on "{" gives the quoted URL first, then "/mp3remote}"
                                 // followed by the rest of the text.
-                                string[] sentences3 = REM.Split(str3, StringSplitOptions.None);
+                                string[] sentences3 = REM.Split(str3, 2, StringSplitOptions.None);
                                 foreach (string item in sentences3)
                                 {
                                     if (item.Equals(sentences3[0]))
@@ -179,7 +179,7 @@ namespace SeldaNor.Views
                 {
                     HtmlLabel label_one = new HtmlLabel
                     {
-                        Text = HtmlStringModify(tidyStr),
+                        Text = tidyStr,
                         TextColor = Color.Black
 
                     };
@@ -230,11 +230,11 @@ namespace SeldaNor.Views
                                             {
 
                                                 // "embed/" is 6 characters, so Index is the first
-                                                // character of the id, which runs up to "?rel=".
-                                                // Example: ".../embed/abc123?rel=0" gives "abc123".
-                                                // Precondition: "?rel=" follows the id.
+                                                // character of the id, which runs up to the query
+                                                // ("?rel=" and the like) or to the end. Example:
+                                                // ".../embed/abc123?rel=0" gives "abc123".
                                                 int Index = youtubeURL.IndexOf("embed/") + 6;
-                                                int Length = youtubeURL.IndexOf("?rel=") - Index;
+                                                int Length = (youtubeURL + "?").IndexOf("?", Index) - Index;
                                                 string youtubeVideoId = youtubeURL.Substring(Index, Length);
 
                                                 var vdoView = new YoutubeVideoThumbnailView(new YouTubeItem { VideoId = youtubeVideoId, VideoUrl = youtubeURL });
@@ -472,6 +472,10 @@ namespace SeldaNor.Views
 
                                     var stringSeparators2 = new[] { "alt=" };
                                     string[] altSeparators = item.Split(stringSeparators2, StringSplitOptions.None);
+                                    // An image without alt= has its quoted src as the first part and the rest of
+                                    // the tag, with the text after it, as the second.
+                                    if (altSeparators.Length == 1)
+                                        altSeparators = new[] { item.Remove(item.IndexOf('"', 1) + 1), item.Substring(item.IndexOf('"', 1) + 1) };
                                     foreach (string itemAlt in altSeparators)
                                     {
                                         // The part before "alt=" is the quoted image path, joined
@@ -552,7 +556,7 @@ namespace SeldaNor.Views
                                 {
 
                                     var str3 = new[] { "{" };
-                                    string[] sentences3 = REM.Split(str3, StringSplitOptions.None);
+                                    string[] sentences3 = REM.Split(str3, 2, StringSplitOptions.None);
                                     foreach (string item in sentences3)
                                     {
                                         if (item.Equals(sentences3[0]))
@@ -955,10 +959,12 @@ namespace SeldaNor.Views
                                                      {
                                                          // Within a container, phones prefer medium over
                                                          // high, and tablets and desktops prefer high. A
-                                                         // quality not in the list gets IndexOf -1 and so
-                                                         // sorts ahead of the listed ones.
+                                                         // quality not in the list sorts after the listed
+                                                         // ones.
                                                          var formats = Device.Idiom == TargetIdiom.Phone ? new[] { "medium", "high", "small" } : new[] { "high", "medium", "small" };
                                                          string quality = s["quality"];
+                                                         if (Array.IndexOf(formats, quality) < 0)
+                                                             return int.MaxValue;
                                                          return Array.IndexOf(formats, quality);
                                                      })
                                                      .FirstOrDefault()["url"];
@@ -1070,8 +1076,10 @@ namespace SeldaNor.Views
                 string value = WebUtility.UrlDecode(query.Substring(valuepos, valueend - valuepos));
 
                 // Dictionary.Add throws on a repeated name. In GetYouTubeUrl that lands in the
-                // catch and gives null.
-                result.Add(name, value);
+                // catch and gives null. A pair without a name is skipped, as a dictionary holds no
+                // null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namepos == -1)
                     break;
             }

@@ -65,10 +65,10 @@ namespace SeldaNor.Views
                             if (!string.IsNullOrEmpty(res22))
                             {
                                 string[] stringSeparators22i = new string[] { "{" };
-                                // Splitting on "{" leaves the address as the first part. Later
-                                // parts start with "/mp3remote}", so that closing tag is skipped
-                                // below.
-                                var result22i = res22.Split(stringSeparators22i, StringSplitOptions.None);
+                                // Splitting at the first "{" leaves the address as the first part.
+                                // The second starts with "/mp3remote}", so that closing tag is
+                                // skipped below.
+                                var result22i = res22.Split(stringSeparators22i, 2, StringSplitOptions.None);
                                 foreach (var res22i in result22i)
                                 {
                                     if (res22i.Equals(result22i[0]))
@@ -115,7 +115,7 @@ namespace SeldaNor.Views
                 {
                     HtmlLabel myIntroText = new HtmlLabel
                     {
-                        Text = HtmlStringModify(parsing),
+                        Text = parsing,
                         TextColor = Color.Black
                     };
                     // Add a label.
@@ -159,7 +159,7 @@ namespace SeldaNor.Views
                                                 var imageBody = res4ii.Trim().Trim('"');
                                                 string startTag4i = imageBody;
                                                 var startIndex = startTag4i.IndexOf("embed/") + 6;
-                                                var lengthI = startTag4i.IndexOf("?rel=") - startIndex;
+                                                var lengthI = (startTag4i + "?").IndexOf("?", startIndex) - startIndex;
                                                 var vedeoID = startTag4i.Substring(startIndex, lengthI);
 
                                                 var youtubeGO = new YouTubeItem
@@ -178,17 +178,19 @@ namespace SeldaNor.Views
                                             {
                                                 // The text after "frameborder=" still holds the rest
                                                 // of the iframe tag, so the label starts at the
-                                                // first "<p".
+                                                // first "<p"; a piece with no "<p" adds nothing.
                                                 var startTag4i = res4ii.IndexOf("<p");
-
-                                                HtmlLabel myTubePage = new HtmlLabel
+                                                if (startTag4i >= 0)
                                                 {
-                                                    Text = res4ii.Substring(startTag4i),
-                                                    TextColor = Color.Black
-                                                };
+                                                    HtmlLabel myTubePage = new HtmlLabel
+                                                    {
+                                                        Text = res4ii.Substring(startTag4i),
+                                                        TextColor = Color.Black
+                                                    };
 
-                                                // Add a label.
-                                                myStack.Children.Add(myTubePage);
+                                                    // Add a label.
+                                                    myStack.Children.Add(myTubePage);
+                                                }
                                             }
                                         }
 
@@ -210,6 +212,10 @@ namespace SeldaNor.Views
                                     // text after its ">" is shown.
                                     string[] stringSeparators4ii = new string[] { "alt=" };
                                     var result4ii = res4i.Split(stringSeparators4ii, StringSplitOptions.None);
+                                    // An image without alt= has its quoted src as the first part and the rest of
+                                    // the tag, with the text after it, as the second.
+                                    if (result4ii.Length == 1)
+                                        result4ii = new[] { res4i.Remove(res4i.IndexOf('"', 1) + 1), res4i.Substring(res4i.IndexOf('"', 1) + 1) };
 
                                     foreach (var res4ii in result4ii)
                                     {
@@ -303,7 +309,7 @@ namespace SeldaNor.Views
                                 if (!string.IsNullOrEmpty(res22))
                                 {
                                     string[] stringSeparators22i = new string[] { "{" };
-                                    var result22i = res22.Split(stringSeparators22i, StringSplitOptions.None);
+                                    var result22i = res22.Split(stringSeparators22i, 2, StringSplitOptions.None);
                                     foreach (var res22i in result22i)
                                     {
                                         if (res22i.Equals(result22i[0]))
@@ -434,6 +440,8 @@ namespace SeldaNor.Views
                               q["type"].Contains("video/3gpp") ? 20 :
                               q["type"].Contains("video/x-flv") ? 30 :
                               q["type"].Contains("video/webm") ? 40 : int.MaxValue)
+                // A quality not in the lists below comes after the listed ones.
+                .ThenBy(q => Array.IndexOf(new[] { "medium", "high", "small" }, q["quality"]) < 0)
                 .ThenBy(q => Device.Idiom == TargetIdiom.Phone ?
                                 Array.IndexOf(new[] { "medium", "high", "small" }, q["quality"]) :
                                 Array.IndexOf(new[] { "high", "medium", "small" }, q["quality"]))
@@ -548,7 +556,9 @@ namespace SeldaNor.Views
 
                 string value = WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
-                result.Add(name, value);
+                // A pair without a name is skipped, as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namePos == -1)
                 {
                     break;

@@ -14,6 +14,7 @@ using LabelHtml.Forms.Plugin.Abstractions;
 using FormsVideoLibrary;
 using Microsoft.AppCenter.Analytics;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace SeldaNor.Views
 {
@@ -141,20 +142,30 @@ namespace SeldaNor.Views
                                             if (h.Equals(H_Qauntity[0]))
                                             {
                                                 string VDOid1 = h.Trim().Trim('"');
-                                                int Start_index = VDOid1.IndexOf("embed/") + 6;
-                                                int Len = VDOid1.IndexOf("?rel=") - Start_index;
-                                                string RLT = VDOid1.Substring(Start_index, Len);
+                                                // As in the full text, an "embed/" URL gives a cell
+                                                // that plays its video; its id runs up to the query,
+                                                // if any.
+                                                if (VDOid1.Contains("embed/"))
+                                                {
+                                                    int Start_index = VDOid1.IndexOf("embed/") + 6;
+                                                    int Len = (VDOid1 + "?").IndexOf("?", Start_index) - Start_index;
+                                                    string RLT = VDOid1.Substring(Start_index, Len);
+                                                    YouTubeItem _youTubeItem = new YouTubeItem { VideoId = RLT, VideoUrl = VDOid1 };
+                                                    var utube = new CellAudio(VDOid1);
+                                                    utube.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => PlayYouTbeVDO("yes", _youTubeItem)) });
+                                                    myStack.Children.Add(utube);
+                                                }
 
                                             }
                                             else
                                             {
                                                 if (H_Qauntity.Length > 0)
                                                 {
-                                                    // The text after frameborder= must contain "<p".
-                                                    // Otherwise IndexOf returns -1 and Substring(-1)
-                                                    // throws.
+                                                    // The label starts at the first "<p" after
+                                                    // frameborder=; a piece with no "<p" adds nothing.
                                                     int startIndex = h.IndexOf("<p");
-                                                    myStack.Children.Add(new HtmlLabel { Text = h.Substring(startIndex), TextColor = Color.Black });
+                                                    if (startIndex >= 0)
+                                                        myStack.Children.Add(new HtmlLabel { Text = h.Substring(startIndex), TextColor = Color.Black });
                                                 }
                                             }
                                         }
@@ -175,6 +186,10 @@ namespace SeldaNor.Views
                                 {
                                     string[] separatingChars2 = { "alt=" };
                                     string[] img2_Qauntity = s2.Split(separatingChars2, System.StringSplitOptions.None);
+                                    // An image without alt= has its quoted src as the first part and the rest of
+                                    // the tag, with the text after it, as the second.
+                                    if (img2_Qauntity.Length == 1)
+                                        img2_Qauntity = new[] { s2.Remove(s2.IndexOf('"', 1) + 1), s2.Substring(s2.IndexOf('"', 1) + 1) };
 
                                     foreach (string img2 in img2_Qauntity)
                                     {
@@ -242,8 +257,8 @@ namespace SeldaNor.Views
                     else if (s.Contains("{mp3remote}"))
                     {
                         // In the text after "{mp3remote}", everything up to the next "{" is the
-                        // audio source and is not rendered. The later pieces begin with
-                        // "/mp3remote}".
+                        // audio source and is not rendered. The rest, split off at that "{", begins
+                        // with "/mp3remote}".
                         string[] mp3Qauntity = { "{mp3remote}" };
                         string[] mp3_Qauntity = s.Split(mp3Qauntity, System.StringSplitOptions.None);
 
@@ -254,7 +269,7 @@ namespace SeldaNor.Views
                                 if (!string.IsNullOrEmpty(s3))
                                 {
                                     string[] separatingChars333 = { "{" };
-                                    string[] H_Qauntity = s3.Split(separatingChars333, System.StringSplitOptions.None);
+                                    string[] H_Qauntity = s3.Split(separatingChars333, 2, System.StringSplitOptions.None);
 
                                     foreach (string h in H_Qauntity)
                                     {
@@ -338,7 +353,7 @@ namespace SeldaNor.Views
                                             {
                                                 string VDOid = VDOid1;
                                                 int Start_index = VDOid.IndexOf("embed/") + 6;
-                                                int Len = VDOid.IndexOf("?rel=") - Start_index;
+                                                int Len = (VDOid + "?").IndexOf("?", Start_index) - Start_index;
                                                 string RLT = VDOid.Substring(Start_index, Len);
 
                                                 _youTubeItem.VideoId = RLT;
@@ -383,6 +398,8 @@ namespace SeldaNor.Views
                                 {
                                     string[] separatingChars2 = { "alt=" };
                                     string[] img2_Qauntity = s2.Split(separatingChars2, System.StringSplitOptions.None);
+                                    if (img2_Qauntity.Length == 1)
+                                        img2_Qauntity = new[] { s2.Remove(s2.IndexOf('"', 1) + 1), s2.Substring(s2.IndexOf('"', 1) + 1) };
 
                                     foreach (string img2 in img2_Qauntity)
                                     {
@@ -443,7 +460,7 @@ namespace SeldaNor.Views
                                 if (!string.IsNullOrEmpty(s3))
                                 {
                                     string[] separatingChars333 = { "{" };
-                                    string[] H_Qauntity = s3.Split(separatingChars333, System.StringSplitOptions.None);
+                                    string[] H_Qauntity = s3.Split(separatingChars333, 2, System.StringSplitOptions.None);
 
                                     foreach (string h in H_Qauntity)
                                     {
@@ -493,8 +510,8 @@ namespace SeldaNor.Views
                 isVideo = true;
                 if (isVideo)
                 {
-                    // Loading the source fetches the stream URL over the network and blocks until
-                    // it returns.
+                    // Loading the source fetches the stream URL over the network; the player gets
+                    // it once it returns.
                     SetVideo();
                 }
 		    
@@ -526,7 +543,7 @@ namespace SeldaNor.Views
                             if (!string.IsNullOrEmpty(part))
                             {
                                 string[] braceSeparator = { "{" };
-                                string[] pieces = part.Split(braceSeparator, System.StringSplitOptions.None);
+                                string[] pieces = part.Split(braceSeparator, 2, System.StringSplitOptions.None);
 
                                 foreach (string piece in pieces)
                                 {
@@ -548,7 +565,7 @@ namespace SeldaNor.Views
                 }
                 else
                 {
-                    myStack.Children.Add(new HtmlLabel { Text = HtmlStringModify(introText), TextColor = Color.Black });
+                    myStack.Children.Add(new HtmlLabel { Text = introText, TextColor = Color.Black });
                 }
             }
 
@@ -582,13 +599,14 @@ namespace SeldaNor.Views
                                         {
                                             string videoUrl = piece.Trim().Trim('"');
                                             int startIndex = videoUrl.IndexOf("embed/") + 6;
-                                            int length = videoUrl.IndexOf("?rel=") - startIndex;
+                                            int length = (videoUrl + "?").IndexOf("?", startIndex) - startIndex;
                                             string videoId = videoUrl.Substring(startIndex, length);
                                         }
                                         else
                                         {
                                             int startIndex = piece.IndexOf("<p");
-                                            myStack.Children.Add(new HtmlLabel { Text = piece.Substring(startIndex), TextColor = Color.Black });
+                                            if (startIndex >= 0)
+                                                myStack.Children.Add(new HtmlLabel { Text = piece.Substring(startIndex), TextColor = Color.Black });
                                         }
                                     }
                                 }
@@ -603,6 +621,8 @@ namespace SeldaNor.Views
                                 {
                                     string[] altSeparator = { "alt=" };
                                     string[] imagePieces = image.Split(altSeparator, System.StringSplitOptions.None);
+                                    if (imagePieces.Length == 1)
+                                        imagePieces = new[] { image.Remove(image.IndexOf('"', 1) + 1), image.Substring(image.IndexOf('"', 1) + 1) };
 
                                     foreach (string piece in imagePieces)
                                     {
@@ -647,7 +667,7 @@ namespace SeldaNor.Views
                                 if (!string.IsNullOrEmpty(part))
                                 {
                                     string[] braceSeparator = { "{" };
-                                    string[] pieces = part.Split(braceSeparator, System.StringSplitOptions.None);
+                                    string[] pieces = part.Split(braceSeparator, 2, System.StringSplitOptions.None);
 
                                     foreach (string piece in pieces)
                                     {
@@ -736,14 +756,14 @@ namespace SeldaNor.Views
 
         /// <summary>
         /// Requires myYouTubeItem to be set. The player receives the direct stream URL that
-        /// GetYouTubeUrl resolves, not the YouTube page.
+        /// GetYouTubeUrl resolves, not the YouTube page; the lookup runs off the UI thread.
         /// </summary>
-        void SetVideo()
+        async void SetVideo()
         {
             utubeVDOid = myYouTubeItem.VideoId;
             var videoSource = new UriVideoSource
             {
-                Uri = GetYouTubeUrl(utubeVDOid)
+                Uri = await Task.Run(() => GetYouTubeUrl(utubeVDOid))
             };
             videoPlayer3.Source = videoSource;
         }
@@ -869,45 +889,55 @@ namespace SeldaNor.Views
         {
             var url = $"http://www.youtube.com/get_video_info?video_id={videoId}";
 
-            using (HttpClient client = new HttpClient())
+            try
             {
-                // .Result blocks the calling thread, which for a tap is the UI thread. Network
-                // errors arrive wrapped in an AggregateException.
-                var response = client.GetStringAsync(url).Result;
-                var videoInfo = HttpUtility.ParseQueryString(response);
-                // The stream map is a comma-separated list. Each entry is its own query string
-                // holding type, quality and url.
-                var decodedWeird = WebUtility.HtmlDecode(videoInfo["url_encoded_fmt_stream_map"]);
-
-                // Format rank: mp4 = 10, 3gpp = 20, flv = 30, webm = 40, anything else =
-                // int.MaxValue. A lower rank is preferred.
-                var result = decodedWeird.Split(',').Select(s => ParseQueryString(s)).OrderBy(s =>
+                using (HttpClient client = new HttpClient())
                 {
-                // The Dictionary indexer throws KeyNotFoundException if an entry has no type. The
-                // same applies to quality and url below.
-                var type=s["type"];
-                if (type.Contains("video/mp4"))
-                    return 10;
-                if (type.Contains("video/3gpp"))
-                    return 20;
-                if (type.Contains("video/x-flv"))
-                    return 30;
-                if (type.Contains("video/webm"))
-                    return 40;
-                return int.MaxValue;
-                })
-                    .ThenBy(s =>
+                    // .Result blocks the calling thread, so SetVideo calls this off the UI thread.
+                    // Any failure, such as a network error or a reply without the stream map,
+                    // gives null.
+                    var response = client.GetStringAsync(url).Result;
+                    var videoInfo = HttpUtility.ParseQueryString(response);
+                    // The stream map is a comma-separated list. Each entry is its own query string
+                    // holding type, quality and url.
+                    var decodedWeird = WebUtility.HtmlDecode(videoInfo["url_encoded_fmt_stream_map"]);
+
+                    // Format rank: mp4 = 10, 3gpp = 20, flv = 30, webm = 40, anything else =
+                    // int.MaxValue. A lower rank is preferred.
+                    var result = decodedWeird.Split(',').Select(s => ParseQueryString(s)).OrderBy(s =>
                     {
-                // Phones prefer medium, then high, then small; other devices prefer high first. An
-                // unlisted quality gives -1 from IndexOf and so sorts ahead of every listed one.
-                var quality = s["quality"];
-                if (Device.Idiom == TargetIdiom.Phone)
-                    return Array.IndexOf(new[] { "medium", "high", "small", }, quality);
-                return Array.IndexOf(new[] { "high", "medium", "small", }, quality);
-                    }).FirstOrDefault();
+                    // The Dictionary indexer throws KeyNotFoundException if an entry has no type. The
+                    // same applies to quality and url below.
+                    var type=s["type"];
+                    if (type.Contains("video/mp4"))
+                        return 10;
+                    if (type.Contains("video/3gpp"))
+                        return 20;
+                    if (type.Contains("video/x-flv"))
+                        return 30;
+                    if (type.Contains("video/webm"))
+                        return 40;
+                    return int.MaxValue;
+                    })
+                        .ThenBy(s =>
+                        {
+                    // Phones prefer medium, then high, then small; other devices prefer high first. An
+                    // unlisted quality sorts after every listed one.
+                    var quality = s["quality"];
+                    if (Array.IndexOf(new[] { "medium", "high", "small", }, quality) < 0)
+                        return int.MaxValue;
+                    if (Device.Idiom == TargetIdiom.Phone)
+                        return Array.IndexOf(new[] { "medium", "high", "small", }, quality);
+                    return Array.IndexOf(new[] { "high", "medium", "small", }, quality);
+                        }).FirstOrDefault();
 
-                return result["url"];
+                    return result["url"];
 
+                }
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
@@ -951,7 +981,7 @@ namespace SeldaNor.Views
             bool first = true;
 
             // The test is <= so a trailing '&' still produces one more pair. Its name is null and
-            // its value is "", and Add then throws on the null key.
+            // its value is "", and it is skipped like any other pair without a name.
             while (namePos <= decodedLength)
             {
                 int valuePos = -1, valueEnd = -1;
@@ -1001,9 +1031,10 @@ namespace SeldaNor.Views
                 // UrlDecode turns '+' into a space and %XX into bytes.
                 string value = System.Net.WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
-                // Add throws ArgumentException if a name repeats and ArgumentNullException if the
-                // name is null.
-                result.Add(name, value);
+                // Add throws ArgumentException if a name repeats. A pair without a name is skipped,
+                // as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namePos == -1)
                     break;
             }

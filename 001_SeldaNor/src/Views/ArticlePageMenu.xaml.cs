@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Net.Http;
 using Xamarin.Forms;
 using SeldaNor.ViewModels;
@@ -144,18 +145,29 @@ namespace SeldaNor.Views
                                             if (item2.Equals(itemParts[0]))
                                             {
                                                 var vdoID = item2.Trim().Trim('"');
-                                                int indexCount1 = vdoID.IndexOf("embed/") + 6;
-                                                int indexCount2 = vdoID.IndexOf("?rel=") - indexCount1;
-                                                string youtubeVideoId = vdoID.Substring(indexCount1, indexCount2);
+                                                // As in the full text, an "embed/" URL gives a
+                                                // thumbnail; its id runs up to the query, if any.
+                                                if (vdoID.Contains("embed/"))
+                                                {
+                                                    int indexCount1 = vdoID.IndexOf("embed/") + 6;
+                                                    int indexCount2 = (vdoID + "?").IndexOf("?", indexCount1) - indexCount1;
+                                                    string youtubeVideoId = vdoID.Substring(indexCount1, indexCount2);
+                                                    var tempYotbeThumb = new SeldaNor.View.YoutubeVideoThumbnailView(new YouTubeItem { VideoId = youtubeVideoId, VideoUrl = vdoID });
+                                                    tempYotbeThumb.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => PlayYoutubeVedio(youtubeVideoId)) });
+                                                    myStack.Children.Add(tempYotbeThumb);
+                                                }
                                             }
                                             else
                                             {
                                                 var descriptionPart = itemParts.Length;
-                                                // The caption is taken from the first "<p" onward,
-                                                // so that marker must be present in the piece.
+                                                // The caption is taken from the first "<p" onward;
+                                                // a piece with no "<p" adds nothing.
                                                 var my = item2.IndexOf("<p");
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
-                                                myStack.Children.Add(lblhtm);
+                                                if (my >= 0)
+                                                {
+                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                    myStack.Children.Add(lblhtm);
+                                                }
                                             }
                                         }
 
@@ -171,6 +183,10 @@ namespace SeldaNor.Views
                                     if (!string.IsNullOrEmpty(item))
                                     {
                                         string[] imageParts = item.Split(new string[] { "alt=" }, StringSplitOptions.None);
+                                        // An image without alt= has its quoted src as the first part and the rest of
+                                        // the tag, with the text after it, as the second.
+                                        if (imageParts.Length == 1)
+                                            imageParts = new[] { item.Remove(item.IndexOf('"', 1) + 1), item.Substring(item.IndexOf('"', 1) + 1) };
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -236,10 +252,10 @@ namespace SeldaNor.Views
                                 {
                                     if (!string.IsNullOrEmpty(item))
                                     {
-                                        // Splitting on "{" separates the mp3 URL from the closing
-                                        // "{/mp3remote}" tag. Any other "{" in the text also
-                                        // splits.
-                                        string[] imageParts = item.Split(new string[] { "{" }, StringSplitOptions.None);
+                                        // Splitting at the first "{" separates the mp3 URL from the
+                                        // closing "{/mp3remote}" tag; any later "{" stays in the
+                                        // text.
+                                        string[] imageParts = item.Split(new string[] { "{" }, 2, StringSplitOptions.None);
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -314,7 +330,7 @@ namespace SeldaNor.Views
                                                         var vdoIDKnt = vdoID;
 
                                                         int indexCount1 = vdoIDKnt.IndexOf("embed/") + 6;
-                                                        int indexCount2 = vdoIDKnt.IndexOf("?rel=") - indexCount1;
+                                                        int indexCount2 = (vdoIDKnt + "?").IndexOf("?", indexCount1) - indexCount1;
                                                         youtubeVideoId = vdoIDKnt.Substring(indexCount1, indexCount2);
 
                                                         youTubeItem.VideoId = youtubeVideoId;
@@ -359,6 +375,8 @@ namespace SeldaNor.Views
                                     if (!string.IsNullOrEmpty(item))
                                     {
                                         string[] imageParts = item.Split(new string[] { "alt=" }, StringSplitOptions.None);
+                                        if (imageParts.Length == 1)
+                                            imageParts = new[] { item.Remove(item.IndexOf('"', 1) + 1), item.Substring(item.IndexOf('"', 1) + 1) };
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -414,7 +432,7 @@ namespace SeldaNor.Views
                                 {
                                     if (!string.IsNullOrEmpty(item))
                                     {
-                                        string[] imageParts = item.Split(new string[] { "{" }, StringSplitOptions.None);
+                                        string[] imageParts = item.Split(new string[] { "{" }, 2, StringSplitOptions.None);
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -513,7 +531,7 @@ namespace SeldaNor.Views
                         {
                             if (!string.IsNullOrEmpty(item))
                             {
-                                string[] imageParts = item.Split(new string[] { "{" }, StringSplitOptions.None);
+                                string[] imageParts = item.Split(new string[] { "{" }, 2, StringSplitOptions.None);
                                 foreach (string item2 in imageParts)
                                 {
                                     if (item2.Equals(imageParts[0]))
@@ -542,7 +560,7 @@ namespace SeldaNor.Views
                 else
                 {
                     //text based only and no images
-                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = HtmlStringModify(s_orgnl), TextColor = Color.Black };
+                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = s_orgnl, TextColor = Color.Black };
                     myStack.Children.Add(lblhtm);
                 }
             }
@@ -571,15 +589,18 @@ namespace SeldaNor.Views
                                             {
                                                 var vdoID = item2.Trim().Trim('"');
                                                 int indexCount1 = vdoID.IndexOf("embed/") + 6;
-                                                int indexCount2 = vdoID.IndexOf("?rel=") - indexCount1;
+                                                int indexCount2 = (vdoID + "?").IndexOf("?", indexCount1) - indexCount1;
                                                 string youtubeVideoId = vdoID.Substring(indexCount1, indexCount2);
                                             }
                                             else
                                             {
                                                 var descriptionPart = itemParts.Length;
                                                 var my = item2.IndexOf("<p");
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
-                                                myStack.Children.Add(lblhtm);
+                                                if (my >= 0)
+                                                {
+                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                    myStack.Children.Add(lblhtm);
+                                                }
                                             }
                                         }
 
@@ -595,6 +616,8 @@ namespace SeldaNor.Views
                                     if (!string.IsNullOrEmpty(item))
                                     {
                                         string[] imageParts = item.Split(new string[] { "alt=" }, StringSplitOptions.None);
+                                        if (imageParts.Length == 1)
+                                            imageParts = new[] { item.Remove(item.IndexOf('"', 1) + 1), item.Substring(item.IndexOf('"', 1) + 1) };
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -645,7 +668,7 @@ namespace SeldaNor.Views
                                 {
                                     if (!string.IsNullOrEmpty(item))
                                     {
-                                        string[] imageParts = item.Split(new string[] { "{" }, StringSplitOptions.None);
+                                        string[] imageParts = item.Split(new string[] { "{" }, 2, StringSplitOptions.None);
                                         foreach (string item2 in imageParts)
                                         {
                                             if (item2.Equals(imageParts[0]))
@@ -732,13 +755,14 @@ namespace SeldaNor.Views
             }
             return s_orgnl;
         }
-        private void SetVideo()
+        private async void SetVideo()
         {
-            // The id is kept in utubeVDOid so that ShareYoutube opens the same video.
+            // The id is kept in utubeVDOid so that ShareYoutube opens the same video. The stream
+            // URL is looked up off the UI thread.
             utubeVDOid = myYouTubeItem.VideoId;
             UriVideoSource newVideoSource = new UriVideoSource()
             {
-                Uri = GetYouTubeUrl(utubeVDOid),
+                Uri = await Task.Run(() => GetYouTubeUrl(utubeVDOid)),
             };
             videoPlayer3.Source = newVideoSource;
         }
@@ -884,36 +908,47 @@ namespace SeldaNor.Views
             // available streams.
             var url = $"http://www.youtube.com/get_video_info?video_id=" + videoId;
 
-            using (var client = new HttpClient())
+            try
             {
-                var html = client.GetStringAsync(url).Result;
-                // Each comma-separated entry of the stream map is itself a query string. Entries
-                // are ordered by container (mp4 10, 3gpp 20, flv 30, webm 40, anything else last)
-                // and then by quality. Each entry is expected to carry "type", "quality" and "url"
-                // keys, because the Dictionary indexer throws on a missing key.
-                return WebUtility.HtmlDecode(HttpUtility.ParseQueryString(html)["url_encoded_fmt_stream_map"]).Split(',')
-                    .Select(s => ParseQueryString(s))
-                    .OrderBy(qscoll =>
-                    {
-                        string type = qscoll["type"];
-                        if (type.Contains("video/mp4"))
-                            return 10;
-                        if (type.Contains("video/3gpp"))
-                            return 20;
-                        if (type.Contains("video/x-flv"))
-                            return 30;
-                        if (type.Contains("video/webm"))
-                            return 40;
-                        return int.MaxValue;
-                    })
-                    .ThenBy(qscoll =>
-                    {
-                        string quality = qscoll["quality"];
-                        if (Device.Idiom == TargetIdiom.Phone)
-                            return Array.IndexOf(new[] { "medium", "high", "small" }, quality);
-                        return Array.IndexOf(new[] { "high", "medium", "small" }, quality);
-                    })
-                    .FirstOrDefault()["url"];
+                using (var client = new HttpClient())
+                {
+                    var html = client.GetStringAsync(url).Result;
+                    // Each comma-separated entry of the stream map is itself a query string. Entries
+                    // are ordered by container (mp4 10, 3gpp 20, flv 30, webm 40, anything else last)
+                    // and then by quality. Each entry is expected to carry "type", "quality" and "url"
+                    // keys: the Dictionary indexer throws on a missing key, and any failure, a
+                    // network error or a reply without the stream map too, gives null.
+                    return WebUtility.HtmlDecode(HttpUtility.ParseQueryString(html)["url_encoded_fmt_stream_map"]).Split(',')
+                        .Select(s => ParseQueryString(s))
+                        .OrderBy(qscoll =>
+                        {
+                            string type = qscoll["type"];
+                            if (type.Contains("video/mp4"))
+                                return 10;
+                            if (type.Contains("video/3gpp"))
+                                return 20;
+                            if (type.Contains("video/x-flv"))
+                                return 30;
+                            if (type.Contains("video/webm"))
+                                return 40;
+                            return int.MaxValue;
+                        })
+                        .ThenBy(qscoll =>
+                        {
+                            string quality = qscoll["quality"];
+                            // An unlisted quality sorts after the listed ones.
+                            if (Array.IndexOf(new[] { "medium", "high", "small" }, quality) < 0)
+                                return int.MaxValue;
+                            if (Device.Idiom == TargetIdiom.Phone)
+                                return Array.IndexOf(new[] { "medium", "high", "small" }, quality);
+                            return Array.IndexOf(new[] { "high", "medium", "small" }, quality);
+                        })
+                        .FirstOrDefault()["url"];
+                }
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
@@ -1004,9 +1039,10 @@ namespace SeldaNor.Views
                 }
                 string value = WebUtility.UrlDecode(decoded.Substring(valuePos, valueEnd - valuePos));
 
-                // Dictionary.Add throws on a repeated name and on a null name. A query needs
-                // unique, '='-bearing segments to parse fully.
-                result.Add(name, value);
+                // Dictionary.Add throws on a repeated name, so a query needs unique names to parse
+                // fully. A segment without a name is skipped, as a dictionary holds no null key.
+                if (name != null)
+                    result.Add(name, value);
                 if (namePos == -1)
                     break;
             }

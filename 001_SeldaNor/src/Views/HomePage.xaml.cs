@@ -129,7 +129,7 @@ namespace SeldaNor.Views
 					StoreUID storeUID = JsonConvert.DeserializeObject<StoreUIDObject>
 					   (content).result;
 
-					App.storeUrl = App.storeUrl + storeUID.other_id_25;
+					App.storeUrl = App.storeUrl.Remove(App.storeUrl.IndexOf("?uid=") + 5) + storeUID.other_id_25;
  					App.youngevityStore = "?uid=" + storeUID.other_id_25;
 
 				}

@@ -54,7 +54,7 @@ namespace SeldaNor.Views
                 {
                     // Each search builds a new view model and rebinds the page, so the list,
                     // refresh command and busy state follow the latest query only.
-                    BindingContext = viewModel = new ArticleListViewModel("getSearchArticles2&search_text=" + TextSearch.Trim());
+                    BindingContext = viewModel = new ArticleListViewModel("getSearchArticles2&search_text=" + Uri.EscapeDataString(TextSearch.Trim()));
                     viewModel.LoadNewArticlesCommand.Execute(null);
                 }
                 else
