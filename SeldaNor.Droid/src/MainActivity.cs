@@ -127,17 +127,17 @@ namespace SeldaNor.Droid
 
       MessagingCenter.Subscribe<ArticleDetailPage>(this, "YouTube_Player", (sender) => {
         Android.Util.Log.Debug("MainActivity: ", " - starting YouTubePlayer_Activity." );
-        var activity2 = new Intent(Context, typeof(YouTubePlayer_Activity));
-        activity2.AddFlags( ActivityFlags.ReorderToFront);
-                StartActivity(activity2);
+        var intent = new Intent(Context, typeof(YouTubePlayer_Activity));
+        intent.AddFlags( ActivityFlags.ReorderToFront);
+                StartActivity(intent);
                 });
 
 
       MessagingCenter.Subscribe<ArticlePageMenu>(this, "YouTube_Player", (sender) => {
         Android.Util.Log.Debug("MainActivity: ", " - starting YouTubePlayer_Activity." );
-        var activity2 = new Intent(Context, typeof(YouTubePlayer_Activity));
-        activity2.AddFlags( ActivityFlags.ReorderToFront);
-                StartActivity(activity2);
+        var intent = new Intent(Context, typeof(YouTubePlayer_Activity));
+        intent.AddFlags( ActivityFlags.ReorderToFront);
+                StartActivity(intent);
                 });
 
 

@@ -18,7 +18,7 @@ namespace SeldaNor.View
         /// </summary>
         public static readonly BindableProperty KeyProperty =
                 BindableProperty.Create("Key", typeof(string), typeof(CustomSKCanvasView), string.Empty, BindingMode.TwoWay,
-                  propertyChanged: OnItemsSourcePropertyChanged);
+                  propertyChanged: OnKeyPropertyChanged);
 
         public string Key
         {
@@ -32,7 +32,7 @@ namespace SeldaNor.View
             }
         }
 
-        private static void OnItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void OnKeyPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         { }
 
         string IconFont;

@@ -32,11 +32,9 @@ namespace SeldaNor.View
             // returns.
             Task.Run(() => GetYouTubeUrl(utubeVDOid)).ContinueWith(lookup => Device.BeginInvokeOnMainThread(() =>
             {
-                UriVideoSource vvvvvv = new UriVideoSource()
+                videoPlayer3.Source = new UriVideoSource()
                 { Uri = lookup.Result
                 };
-
-                videoPlayer3.Source = vvvvvv;
                 videoPlayer3.Pause();
             }));
 
@@ -170,7 +168,7 @@ namespace SeldaNor.View
                     // stream's fields such as "type", "quality" and "url". Any failure, a network
                     // error, a reply without the stream map or a stream without those fields,
                     // gives null.
-                    var particularValue = WebUtility.HtmlDecode(HttpUtility.ParseQueryString((client.GetStringAsync(url).Result))["url_encoded_fmt_stream_map"])
+                    var stream = WebUtility.HtmlDecode(HttpUtility.ParseQueryString((client.GetStringAsync(url).Result))["url_encoded_fmt_stream_map"])
                         .Split(',')
                         .Select(ParseQueryString)
                         .OrderBy(s =>
@@ -201,7 +199,7 @@ namespace SeldaNor.View
                         }).FirstOrDefault();
 
 
-                    return particularValue["url"];
+                    return stream["url"];
                 }
             }
             catch (Exception)

@@ -198,21 +198,21 @@ namespace SeldaNor.Views
 
                 foreach (string res in result)
                 {
-                    string furlTextString = HtmlStringModify(res);
+                    string fullTextString = HtmlStringModify(res);
 
                     // Checks run in this order: non-PHP iframe (YouTube), page.php iframe,
                     // video.php iframe, then images. Because the first test excludes any ".php",
                     // the later iframe tests only see PHP embeds.
-                    if (furlTextString.Contains("src="))
+                    if (fullTextString.Contains("src="))
                     {
 
-                        if (furlTextString.Contains("iframe>") && !furlTextString.Contains(".php"))
+                        if (fullTextString.Contains("iframe>") && !fullTextString.Contains(".php"))
                         {
 
                             // The leading space keeps attributes that end in "src=", such as
                             // "data-src=", from splitting the segment.
                             var stringSeparators2 = new[] { " src=" };
-                            string[] sentences2 = furlTextString.Split(stringSeparators2, StringSplitOptions.None);
+                            string[] sentences2 = fullTextString.Split(stringSeparators2, StringSplitOptions.None);
                             foreach (string sentence in sentences2)
                             {
                                 if (!sentence.Equals(sentences2[0]) && !String.IsNullOrEmpty(sentence))
@@ -289,11 +289,11 @@ namespace SeldaNor.Views
 
                         }
 
-                        else if (furlTextString.Contains("iframe>") && furlTextString.Contains("page.php"))
+                        else if (fullTextString.Contains("iframe>") && fullTextString.Contains("page.php"))
                         {
 
                             var stringSeparators1 = new[] { " src=" };
-                            foreach (string item in furlTextString.Split(stringSeparators1, StringSplitOptions.None))
+                            foreach (string item in fullTextString.Split(stringSeparators1, StringSplitOptions.None))
                             {
                                 if (!String.IsNullOrEmpty(item))
                                 {
@@ -356,11 +356,11 @@ namespace SeldaNor.Views
                         }
 
 
-                        else if (furlTextString.Contains("iframe>") && furlTextString.Contains("video.php"))
+                        else if (fullTextString.Contains("iframe>") && fullTextString.Contains("video.php"))
                         {
 
                             var stringSeparators1 = new[] { " src=" };
-                            string[] sentencesTemp = furlTextString.Split(stringSeparators1, StringSplitOptions.None);
+                            string[] sentencesTemp = fullTextString.Split(stringSeparators1, StringSplitOptions.None);
                             foreach (string sentence in sentencesTemp)
                             {
                                 if (!sentence.Equals(sentencesTemp[0]) && !String.IsNullOrEmpty(sentence))
@@ -463,7 +463,7 @@ namespace SeldaNor.Views
                         else
                         {
                             var stringSeparators1 = new[] { " src=" };
-                            foreach (string item in furlTextString.Split(stringSeparators1, StringSplitOptions.None))
+                            foreach (string item in fullTextString.Split(stringSeparators1, StringSplitOptions.None))
                             {
                                 // A segment that starts with " src=" splits into an empty first
                                 // piece, which this check skips.
@@ -544,10 +544,10 @@ namespace SeldaNor.Views
 
                     }
 
-                    else if (furlTextString.Contains("{mp3remote}"))
+                    else if (fullTextString.Contains("{mp3remote}"))
                     {
                         var str2 = new[] { "{mp3remote}" };
-                        string[] sentences2 = furlTextString.Split(str2, StringSplitOptions.None);
+                        string[] sentences2 = fullTextString.Split(str2, StringSplitOptions.None);
                         foreach (string REM in sentences2)
                         {
                             if (!REM.Equals(sentences2[0]))
@@ -607,7 +607,7 @@ namespace SeldaNor.Views
                     {
                         HtmlLabel lbl_2 = new HtmlLabel
                         {
-                            Text = furlTextString + @"<div>&nbsp;</div>",
+                            Text = fullTextString + @"<div>&nbsp;</div>",
                             TextColor = Color.Black
 
                         };

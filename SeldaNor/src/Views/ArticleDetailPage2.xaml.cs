@@ -369,11 +369,10 @@ namespace SeldaNor.Views
 
         protected void String_To_arrayOfString(string desciption)
         {
-            string stringToSplit = desciption;
             // Split consumes the "<img" and "<iframe" openings, so every piece after the first
             // starts with that tag's attributes. The closing "</iframe>" stays in the text.
             string[] stringSeparators = new string[] { "<img", "<iframe" };
-            result = stringToSplit.Split(stringSeparators, StringSplitOptions.None);
+            result = desciption.Split(stringSeparators, StringSplitOptions.None);
         }
 
         private string HtmlStringModify(string s_orgnl)
@@ -434,8 +433,8 @@ namespace SeldaNor.Views
                 // The stream map is a comma-separated list, where each entry is its own query
                 // string.
                 string result = WebUtility.HtmlDecode(HttpUtility.ParseQueryString(data)["url_encoded_fmt_stream_map"]);
-                var urlskve = (from q in result.Split(',')
-                               select ParseQueryString(q))
+                var stream = (from q in result.Split(',')
+                              select ParseQueryString(q))
                 .OrderBy(q => q["type"].Contains("video/mp4") ? 10 :
                               q["type"].Contains("video/3gpp") ? 20 :
                               q["type"].Contains("video/x-flv") ? 30 :
@@ -447,7 +446,7 @@ namespace SeldaNor.Views
                                 Array.IndexOf(new[] { "high", "medium", "small" }, q["quality"]))
                 .FirstOrDefault();
 
-                return urlskve["url"];
+                return stream["url"];
             }
 
         }

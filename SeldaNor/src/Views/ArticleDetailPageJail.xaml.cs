@@ -149,8 +149,8 @@ namespace SeldaNor.Views
                                                 {
                                                     int Start_index = VDOid1.IndexOf("embed/") + 6;
                                                     int Len = (VDOid1 + "?").IndexOf("?", Start_index) - Start_index;
-                                                    string RLT = VDOid1.Substring(Start_index, Len);
-                                                    YouTubeItem _youTubeItem = new YouTubeItem { VideoId = RLT, VideoUrl = VDOid1 };
+                                                    string videoId = VDOid1.Substring(Start_index, Len);
+                                                    YouTubeItem _youTubeItem = new YouTubeItem { VideoId = videoId, VideoUrl = VDOid1 };
                                                     var utube = new CellAudio(VDOid1);
                                                     utube.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => PlayYouTbeVDO("yes", _youTubeItem)) });
                                                     myStack.Children.Add(utube);
@@ -351,12 +351,11 @@ namespace SeldaNor.Views
                                             // because the flag stays "no".
                                             if (VDOid1.Contains("embed/"))
                                             {
-                                                string VDOid = VDOid1;
-                                                int Start_index = VDOid.IndexOf("embed/") + 6;
-                                                int Len = (VDOid + "?").IndexOf("?", Start_index) - Start_index;
-                                                string RLT = VDOid.Substring(Start_index, Len);
+                                                int Start_index = VDOid1.IndexOf("embed/") + 6;
+                                                int Len = (VDOid1 + "?").IndexOf("?", Start_index) - Start_index;
+                                                string videoId = VDOid1.Substring(Start_index, Len);
 
-                                                _youTubeItem.VideoId = RLT;
+                                                _youTubeItem.VideoId = videoId;
                                                 _youTubeItem.VideoUrl = VDOid1; 
                                                 isYouTubeVDO = "yes";
                                             }
@@ -705,11 +704,10 @@ namespace SeldaNor.Views
             {
                 desciption = desciption.Replace("target=\"_blank\"", "");
             }
-            string InputStirngg = desciption;
             string[] stringSeparators2 = new string[] { "<img", "<iframe" };
             // StringSplitOptions.None keeps empty chunks, and index 0 is the text before the first
             // image or iframe. Example: "a<img src=x>b" gives "a" and " src=x>b".
-            result = InputStirngg.Split(stringSeparators2, System.StringSplitOptions.None);
+            result = desciption.Split(stringSeparators2, System.StringSplitOptions.None);
 
         }
 
@@ -881,8 +879,7 @@ namespace SeldaNor.Views
 
         void ShareYoutube()
         {
-            var linkt = "https://www.youtube.com/watch?v=" + utubeVDOid;
-            CrossShare.Current.OpenBrowser(linkt);
+            CrossShare.Current.OpenBrowser("https://www.youtube.com/watch?v=" + utubeVDOid);
         }
 
         public string GetYouTubeUrl(string videoId)
@@ -900,11 +897,11 @@ namespace SeldaNor.Views
                     var videoInfo = HttpUtility.ParseQueryString(response);
                     // The stream map is a comma-separated list. Each entry is its own query string
                     // holding type, quality and url.
-                    var decodedWeird = WebUtility.HtmlDecode(videoInfo["url_encoded_fmt_stream_map"]);
+                    var streamMap = WebUtility.HtmlDecode(videoInfo["url_encoded_fmt_stream_map"]);
 
                     // Format rank: mp4 = 10, 3gpp = 20, flv = 30, webm = 40, anything else =
                     // int.MaxValue. A lower rank is preferred.
-                    var result = decodedWeird.Split(',').Select(s => ParseQueryString(s)).OrderBy(s =>
+                    var result = streamMap.Split(',').Select(s => ParseQueryString(s)).OrderBy(s =>
                     {
                     // The Dictionary indexer throws KeyNotFoundException if an entry has no type. The
                     // same applies to quality and url below.

@@ -162,10 +162,10 @@ namespace SeldaNor.Views
                                                 var descriptionPart = itemParts.Length;
                                                 // The caption is taken from the first "<p" onward;
                                                 // a piece with no "<p" adds nothing.
-                                                var my = item2.IndexOf("<p");
-                                                if (my >= 0)
+                                                var textStart = item2.IndexOf("<p");
+                                                if (textStart >= 0)
                                                 {
-                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                     myStack.Children.Add(lblhtm);
                                                 }
                                             }
@@ -222,8 +222,8 @@ namespace SeldaNor.Views
                                                 // Because it contains '>', IndexOf(">") below always
                                                 // finds one.
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                                var my = final_DescValue.IndexOf("p>") + 2;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf("p>") + 2;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                             else
@@ -232,8 +232,8 @@ namespace SeldaNor.Views
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
                                                 // The text starts after the first '>', which closes
                                                 // the remainder of the image tag.
-                                                var my = final_DescValue.IndexOf(">") + 1;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf(">") + 1;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -266,8 +266,8 @@ namespace SeldaNor.Views
                                             {
                                                 // "/mp3remote}" is 11 characters long, so the label
                                                 // text starts just after the closing tag.
-                                                var my = item2.IndexOf("/mp3remote}") + 11;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                var textStart = item2.IndexOf("/mp3remote}") + 11;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -327,11 +327,9 @@ namespace SeldaNor.Views
 
                                                     if (vdoID.Contains("embed/"))
                                                     {
-                                                        var vdoIDKnt = vdoID;
-
-                                                        int indexCount1 = vdoIDKnt.IndexOf("embed/") + 6;
-                                                        int indexCount2 = (vdoIDKnt + "?").IndexOf("?", indexCount1) - indexCount1;
-                                                        youtubeVideoId = vdoIDKnt.Substring(indexCount1, indexCount2);
+                                                        int indexCount1 = vdoID.IndexOf("embed/") + 6;
+                                                        int indexCount2 = (vdoID + "?").IndexOf("?", indexCount1) - indexCount1;
+                                                        youtubeVideoId = vdoID.Substring(indexCount1, indexCount2);
 
                                                         youTubeItem.VideoId = youtubeVideoId;
 
@@ -357,8 +355,8 @@ namespace SeldaNor.Views
                                                 // The text after the iframe starts 7 characters past
                                                 // "iframe>". If that marker is absent, IndexOf gives
                                                 // -1 and the cut starts at 6.
-                                                var my = item2.IndexOf("iframe>") + 7;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                var textStart = item2.IndexOf("iframe>") + 7;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -403,16 +401,16 @@ namespace SeldaNor.Views
                                                 myStack.Children.Add(new Xamarin.Forms.BoxView { HeightRequest = 2, BackgroundColor = Color.Transparent });
 
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                                var my = final_DescValue.IndexOf("p>") + 2;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf("p>") + 2;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                             else
                                             {
                                                 var descriptionPart = imageParts.Length;
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                                var my = final_DescValue.IndexOf(">") + 1;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf(">") + 1;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -441,8 +439,8 @@ namespace SeldaNor.Views
                                             }
                                             else
                                             {
-                                                var my = item2.IndexOf("/mp3remote}") + 11;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                var textStart = item2.IndexOf("/mp3remote}") + 11;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -541,8 +539,8 @@ namespace SeldaNor.Views
                                     else
                                     {
                                         var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                        var my = final_DescValue.IndexOf("/mp3remote}") + 11;
-                                        var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                        var textStart = final_DescValue.IndexOf("/mp3remote}") + 11;
+                                        var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                         myStack.Children.Add(lblhtm);
                                     }
                                 }
@@ -595,10 +593,10 @@ namespace SeldaNor.Views
                                             else
                                             {
                                                 var descriptionPart = itemParts.Length;
-                                                var my = item2.IndexOf("<p");
-                                                if (my >= 0)
+                                                var textStart = item2.IndexOf("<p");
+                                                if (textStart >= 0)
                                                 {
-                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                    var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                     myStack.Children.Add(lblhtm);
                                                 }
                                             }
@@ -624,11 +622,11 @@ namespace SeldaNor.Views
                                             {
                                                 // This includes the text before the first " src=",
                                                 // which also becomes an image source.
-                                                var url_TEST = "http://content.example/" + item2.Trim().Trim('"');
+                                                var imageUrl = "http://content.example/" + item2.Trim().Trim('"');
                                                 SeldaNor.UserControls.MyImage myImage = new SeldaNor.UserControls.MyImage();
                                                 myImage.Aspect = Aspect.AspectFit;
                                                 myImage.HeightRequest = 200;
-                                                myImage.Source = url_TEST;
+                                                myImage.Source = imageUrl;
                                                 myImage.HorizontalOptions = LayoutOptions.StartAndExpand;
                                                 myStack.Children.Add(myImage);
                                             }
@@ -639,16 +637,16 @@ namespace SeldaNor.Views
                                                 myStack.Children.Add(new Xamarin.Forms.BoxView { HeightRequest = 2, BackgroundColor = Color.Transparent });
 
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                                var my = final_DescValue.IndexOf("p>") + 2;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf("p>") + 2;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                             else
                                             {
                                                 var descriptionPart = imageParts.Length;
                                                 var final_DescValue = item2 + "<div>&nbsp;</div>";
-                                                var my = final_DescValue.IndexOf(">") + 1;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(my), TextColor = Color.Black };
+                                                var textStart = final_DescValue.IndexOf(">") + 1;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = final_DescValue.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }
@@ -677,8 +675,8 @@ namespace SeldaNor.Views
                                             }
                                             else
                                             {
-                                                var my = item2.IndexOf("/mp3remote}") + 11;
-                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(my), TextColor = Color.Black };
+                                                var textStart = item2.IndexOf("/mp3remote}") + 11;
+                                                var lblhtm = new LabelHtml.Forms.Plugin.Abstractions.HtmlLabel { Text = item2.Substring(textStart), TextColor = Color.Black };
                                                 myStack.Children.Add(lblhtm);
                                             }
                                         }

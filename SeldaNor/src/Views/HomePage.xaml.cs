@@ -67,7 +67,7 @@ namespace SeldaNor.Views
 						 {
 							 SlidePosition = 0;
 						 }
-						 CarouselZoos.Position = SlidePosition;
+						 BannerCarousel.Position = SlidePosition;
 						 return true;
 					 }
 
@@ -78,7 +78,7 @@ namespace SeldaNor.Views
 
 
 		
-		void OnOpenInBrowserTapGestureRecognizerTapped(object sender, EventArgs args)
+		void OnBannerImageTapped(object sender, EventArgs args)
         {
 			var theImage = (Image)sender;
 			foreach (Articles item in viewModel2.NewArticles)
