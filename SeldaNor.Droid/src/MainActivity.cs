@@ -29,99 +29,90 @@ namespace SeldaNor.Droid
 
       MessagingCenter.Subscribe<MainPage2>(this, "allowLandScapePortrait", (sender) => {
                 RequestedOrientation = ScreenOrientation.Unspecified;
-        var activity = this;
 
-        var attrs = activity.Window.Attributes;
+        var attrs = Window.Attributes;
 
         _originalFlags = attrs.Flags;
 
         attrs.Flags |= WindowManagerFlags.Fullscreen;
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
             });
 
       MessagingCenter.Subscribe<MainPage2>(this, "preventLandScape", (sender) => {
                 RequestedOrientation = ScreenOrientation.Portrait;
 
-        var activity = this;
-        WindowManagerLayoutParams attrs = activity.Window.Attributes;
+        WindowManagerLayoutParams attrs = Window.Attributes;
 
         attrs.Flags = _originalFlags;
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
             });
 
       MessagingCenter.Subscribe<ArticleDetailPage>(this, "allowLandScapePortrait2", (sender) => {
                 RequestedOrientation = ScreenOrientation.Unspecified;
 
-        var activity = this;
-
-        var attrs = activity.Window.Attributes;
+        var attrs = Window.Attributes;
 
         _originalFlags2 = attrs.Flags;
 
         attrs.Flags |= WindowManagerFlags.Fullscreen;
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
             });
 
       MessagingCenter.Subscribe<ArticleDetailPage>(this, "preventLandScape2", (sender) => {
                 RequestedOrientation = ScreenOrientation.Portrait;
 
-        var activity = this;
-        WindowManagerLayoutParams attrs = activity.Window.Attributes;
+        WindowManagerLayoutParams attrs = Window.Attributes;
 
         attrs.Flags = _originalFlags2;
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
             });
 
       MessagingCenter.Subscribe<ArticlePageMenu>(this, "allowLandScapePortrait2", (sender) => {
         RequestedOrientation = ScreenOrientation.Unspecified;// Setting the orientation to Unspecified
 
-        var activity = this;
-        var attrs = activity.Window.Attributes;
+        var attrs = Window.Attributes;
 
         _originalFlags2 = attrs.Flags;
 
         attrs.Flags |= WindowManagerFlags.Fullscreen;//This is to set the full screen.
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
         });
 
       MessagingCenter.Subscribe<ArticlePageMenu>(this, "preventLandScape2", (sender) => {
         RequestedOrientation = ScreenOrientation.Portrait;
         // Setting the Orientation to Portrait
 
-        var activity = this;
-        WindowManagerLayoutParams attrs = activity.Window.Attributes;
+        WindowManagerLayoutParams attrs = Window.Attributes;
 
         attrs.Flags = _originalFlags2;
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
         //This is to set the normal screen
         });
       MessagingCenter.Subscribe<ArticleDetailPageJail>(this, "allowLandScapePortrait2", (sender) => {
         RequestedOrientation = ScreenOrientation.Unspecified;// Setting the orientation to Unspecified
 
-        var activity = this;
-        var attrs = activity.Window.Attributes;
+        var attrs = Window.Attributes;
 
         _originalFlags2 = attrs.Flags;
 
         attrs.Flags |= WindowManagerFlags.Fullscreen;//This is to set the full screen.
 
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
         });
 
       MessagingCenter.Subscribe<ArticleDetailPageJail>(this, "preventLandScape2", (sender) => {
         RequestedOrientation = ScreenOrientation.Portrait;
         // Setting the Orientation to Portrait
 
-        var activity = this;
-        WindowManagerLayoutParams attrs = activity.Window.Attributes;
+        WindowManagerLayoutParams attrs = Window.Attributes;
 
         attrs.Flags = _originalFlags2;
-        activity.Window.Attributes = attrs;
+        Window.Attributes = attrs;
         //This is to set the normal screen
         });
 
@@ -147,8 +138,8 @@ namespace SeldaNor.Droid
 
       base.OnCreate (bundle);
 
-      App.DisplayScreenWidth = (double)Resources.DisplayMetrics.WidthPixels / (double)Resources.DisplayMetrics.Density;
-      App.DisplayScreenHeight = (double)Resources.DisplayMetrics.HeightPixels / (double)Resources.DisplayMetrics.Density;
+      App.DisplayScreenWidth = (double)Resources.DisplayMetrics.WidthPixels / Resources.DisplayMetrics.Density;
+      App.DisplayScreenHeight = (double)Resources.DisplayMetrics.HeightPixels / Resources.DisplayMetrics.Density;
       App.DisplayScaleFactor = Resources.DisplayMetrics.Density;
 
       Forms.SetFlags("CollectionView_Experimental");

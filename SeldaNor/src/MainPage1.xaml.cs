@@ -20,7 +20,7 @@ namespace SeldaNor
 
             SliderProgress.Minimum = 0;
 
-            ((Slider)SliderProgress).GestureRecognizers.Add(new TapGestureRecognizer
+            SliderProgress.GestureRecognizers.Add(new TapGestureRecognizer
             {
                 Command = new Command(() => SlideTime())
             });

@@ -26,7 +26,7 @@ namespace SeldaNor
             playerStatusBox.IsVisible = false;
             var source = new UriVideoSource();
             // The stream URL is looked up off the UI thread; the player gets it once it returns.
-            Task.Run(() => GetYouTubeUrl("G8196fwbsZY")).ContinueWith(lookup => Device.BeginInvokeOnMainThread(() =>
+            Task.Run(() => GetYouTubeUrl(utubeVDOid)).ContinueWith(lookup => Device.BeginInvokeOnMainThread(() =>
             {
                 source.Uri = lookup.Result;
                 videoPlayer.Source = source;

@@ -84,7 +84,7 @@ namespace SeldaNor.Views
             // image_fulltext is a path relative to the publisher host.
             if (!string.IsNullOrWhiteSpace(content.images.image_fulltext))
             {
-                string fullText = "http://publisher.example/" + content.images.image_fulltext.ToString();
+                string fullText = "http://publisher.example/" + content.images.image_fulltext;
                 ArticleFullImage.Source = fullText;
             }
             else
@@ -396,7 +396,7 @@ namespace SeldaNor.Views
                                                 {
                                                     FBVedioFullImageView.IsVisible = true;
                                                     FBVedioFullImage.IsVisible = true;
-                                                    FBVedioFullImage.Source = content.images.Image_intro.ToString();
+                                                    FBVedioFullImage.Source = content.images.Image_intro;
 
                                                     // "href=" is 5 characters. The value is taken up to
                                                     // "&width=" and stays URL-encoded. It is passed on
@@ -939,7 +939,7 @@ namespace SeldaNor.Views
                     // Each comma-separated entry of url_encoded_fmt_stream_map is itself a query
                     // string. Entries are ranked by container first: mp4 10, 3gpp 20, x-flv 30,
                     // webm 40, anything else last.
-                    var result = WebUtility.HtmlDecode(queryString["url_encoded_fmt_stream_map"])
+                    return WebUtility.HtmlDecode(queryString["url_encoded_fmt_stream_map"])
                                                      .Split(',')
                                                      .Select(ParseQueryString)
                                                      .OrderBy(s =>
@@ -968,8 +968,6 @@ namespace SeldaNor.Views
                                                          return Array.IndexOf(formats, quality);
                                                      })
                                                      .FirstOrDefault()["url"];
-
-                    return result;
 
                 }
             }

@@ -35,7 +35,7 @@ namespace SeldaNor.Views
 
             if (!string.IsNullOrWhiteSpace(content.images.image_fulltext))
             {
-                var image2Uri = "http://portal.example/" + content.images.image_fulltext.ToString();
+                var image2Uri = "http://portal.example/" + content.images.image_fulltext;
                 ArticleFullImage2.Source = image2Uri;
 
             }

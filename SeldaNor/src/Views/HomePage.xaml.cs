@@ -86,7 +86,7 @@ namespace SeldaNor.Views
 				// Compares the slide image's source text, minus its site-root prefix, with each
 				// article's image_intro; only the first match opens a detail page, and no match
 				// does nothing.
-				if(theImage.Source.ToString().Replace("Uri: https://seldanor.com/", "").Trim() == item.images.image_intro)
+				if(theImage.Source.ToString().Replace("Uri: " + ArticleImages.SiteRoot, "").Trim() == item.images.image_intro)
                 {
 					Navigation.PushAsync(new ArticleDetailPage(item));
 					break;

@@ -30,11 +30,11 @@ namespace SeldaNor.Views
                 // detail page; all others use the regular one.
                 if (data.fulltext.Contains("player.vimeo.com"))
                 {
-                    Navigation.PushAsync(new ArticleDetailPageJail(Post_List.SelectedItem as Models.Articles));
+                    Navigation.PushAsync(new ArticleDetailPageJail(data));
                 }
                 else
                 {
-                    Navigation.PushAsync(new ArticleDetailPage(Post_List.SelectedItem as Models.Articles));
+                    Navigation.PushAsync(new ArticleDetailPage(data));
                 }
 
                 // Clearing the selection lets the same row be tapped again to reopen it.
